@@ -540,15 +540,15 @@ namespace SerialPortConnDll
             snValue[3] = (SNBuffA[6] & 0xf) * 16 + (SNBuffA[7] & 0xf);
 
             if (snValue[0] == codeBuf[0] && snValue[1] == codeBuf[1] && snValue[2] == codeBuf[2] && snValue[3] == codeBuf[3])
-                codeType = RequestCodeType.FullSerial;
+                codeType = RequestCodeType.MACHIFOURHEASER;
             else if ((codeBuf[0] & 0xf) == (SNBuffA[3] & 0xf) && codeBuf[1] == snValue[2] && codeBuf[2] == snValue[3])
-                codeType = RequestCodeType.PartialSerial;
+                codeType = RequestCodeType.MACHTHREEHEADER;
             else
                 return 2;
 
             switch (codeType)
             {
-                case RequestCodeType.PartialSerial:
+                case RequestCodeType.MACHTHREEHEADER:
                     if (codeBuf[7] < 0x80)
                     {
                         DateTime now = DateTime.Now;
@@ -571,7 +571,7 @@ namespace SerialPortConnDll
                             codeBuf[7] = 0x80;
                     }
                     break;
-                case RequestCodeType.FullSerial:
+                case RequestCodeType.MACHIFOURHEASER:
                     if ((codeBuf[7] & 0x80) == 0)
                     {
                         DateTime now = DateTime.Now;
