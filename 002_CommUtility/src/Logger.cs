@@ -25,7 +25,13 @@ namespace CommUtility
         //写入错误文本到日志文件
         public static void WriteLogStrFormat(string formatStr, params object[] paramsArray)
         {
-
+            try
+            {
+                WriteLogStr(string.Format(formatStr, paramsArray));
+            }
+            catch (Exception)
+            {
+            }
         }
 
         //获取日志文件流
