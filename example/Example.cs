@@ -8,12 +8,13 @@ namespace Example
 {
     public static class Program
     {
-        static int Step(string name, int result, int success)
+        // prints a step's result; every job returns 1 (or true) on success
+        static int Step(string name, int result)
         {
             Console.WriteLine("{0}: {1}", name, result);
-            if (result != success)
+            if (result != 1)
                 Console.WriteLine("{0} failed, stopping", name);
-            return result == success ? 0 : 1;
+            return result == 1 ? 0 : 1;
         }
 
         public static int Main(string[] args)
@@ -27,31 +28,31 @@ namespace Example
             ConstHelper.StrToHex(args.Length > 1 ? args[1] : "0123456789ABCDEF", ref activeCode, 16);
 
             ComdConnClient client = new ComdConnClient(args[0], ConstParams.DEVICE_DEFAULT_RATE);
-            if (Step("OpenCOMPort", client.OpenCOMPort() ? 1 : 0, 1) != 0)
+            if (Step("OpenCOMPort", client.OpenCOMPort() ? 1 : 0) != 0)
                 return 1;
 
             byte[] machineCode = new byte[8];
-            if (Step("StarCommunication", client.StarCommunication(ref machineCode), 1) != 0)
+            if (Step("StarCommunication", client.StarCommunication(ref machineCode)) != 0)
                 return 1;
             Console.WriteLine("serial number: " + ConstHelper.ChangeByteToString(machineCode));
 
-            if (Step("LoginTool", client.LoginTool(), 1) != 0 || Step("LoginServer", client.LoginServer(), 1) != 0)
+            if (Step("LoginTool", client.LoginTool()) != 0 || Step("LoginServer", client.LoginServer()) != 0)
                 return 1;
 
             byte[] requestCode = new byte[8];
             byte[] seedKey = new byte[8];
             RequestCodeType codeType = RequestCodeType.MACHIFOURHEASER;
-            if (Step("RequestCode", client.RequestCode(ref requestCode, ref seedKey, ref codeType), 1) != 0)
+            if (Step("RequestCode", client.RequestCode(ref requestCode, ref seedKey, ref codeType)) != 0)
                 return 1;
             Console.WriteLine("request code: {0} ({1})", ConstHelper.HexToString(requestCode), codeType);
 
             Console.WriteLine("activation code: " + ConstHelper.HexToString(activeCode));
-            if (Step("WriteActiveCode", client.WriteActiveCode(activeCode, seedKey), 1) != 0)
+            if (Step("WriteActiveCode", client.WriteActiveCode(activeCode, seedKey)) != 0)
                 return 1;
 
             client.CloseCommunication();
             Console.WriteLine("CloseCommunication: done");
-            return Step("CloseCOMPort", client.CloseCOMPort() ? 1 : 0, 1);
+            return Step("CloseCOMPort", client.CloseCOMPort() ? 1 : 0);
         }
     }
 }

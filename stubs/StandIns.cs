@@ -6,6 +6,7 @@
 //                                 [--form full|partial] [--code-serial NNNNNNNN]
 using System;
 using System.IO.Ports;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -171,7 +172,7 @@ namespace StandIns
                 Array.Copy(first, seed, 4);
                 Send(ok, step, first);
             }
-            else if (good && service == 0x27 && step == 0x02 && data.Length == 4 && Equal(data, Program.Key(Slice(seed, 0), '0')))
+            else if (good && service == 0x27 && step == 0x02 && data.Length == 4 && data.SequenceEqual(Program.Key(Slice(seed, 0), '0')))
                 Send(ok, step, new byte[0]);
             else if (good && service == 0x67 && step == 0x03 && data.Length == 4)
             {
@@ -231,11 +232,6 @@ namespace StandIns
             for (int i = 0; i < a.Length; i++)
                 result[i] = (byte)(a[i] ^ b[i]);
             return result;
-        }
-
-        static bool Equal(byte[] a, byte[] b)
-        {
-            return ConstHelper.HexToString(a) == ConstHelper.HexToString(b);
         }
     }
 }
