@@ -4,12 +4,16 @@
 //   mono StandIns.exe server
 //   mono StandIns.exe device PORT [--serial 12345678] [--date yyyy-MM-dd] [--count 1]
 //                                 [--form full|partial] [--code-serial NNNNNNNN]
+//                                 [--split MS] [--answer-write no]
+// --split sends each reply in two halves, the second MS ms after the first;
+// --answer-write no leaves the activation code unanswered.
 using System;
 using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using CommUtility;
 
 namespace StandIns
@@ -22,7 +26,7 @@ namespace StandIns
                 return Server();
             if (args.Length >= 2 && args[0] == "device")
                 return new Device(args).Run();
-            Console.Error.WriteLine("usage: StandIns.exe server | device PORT [--serial S] [--date D] [--count N] [--form full|partial] [--code-serial S]");
+            Console.Error.WriteLine("usage: StandIns.exe server | device PORT [--serial S] [--date D] [--count N] [--form full|partial] [--code-serial S] [--split MS] [--answer-write no]");
             return 2;
         }
 
@@ -86,6 +90,8 @@ namespace StandIns
         DateTime date = DateTime.Today;
         int count = 1;
         bool partial;
+        int split;
+        bool answerWrite = true;
         byte[] seed = new byte[8];   // first seed ‖ second seed
 
         public Device(string[] args)
@@ -100,6 +106,8 @@ namespace StandIns
                     case "--date": date = DateTime.Parse(args[i + 1]); break;
                     case "--count": count = int.Parse(args[i + 1]); break;
                     case "--form": partial = args[i + 1] == "partial"; break;
+                    case "--split": split = int.Parse(args[i + 1]); break;
+                    case "--answer-write": answerWrite = args[i + 1] != "no"; break;
                 }
             }
             if (codeSerial == null)
@@ -147,7 +155,10 @@ namespace StandIns
             reply[4] = step;
             data.CopyTo(reply, 5);
             reply[reply.Length - 1] = Sum(reply, reply.Length - 1);
-            port.Write(reply, 0, reply.Length);
+            int first = split > 0 ? reply.Length / 2 : reply.Length;
+            port.Write(reply, 0, first);
+            Thread.Sleep(split);
+            port.Write(reply, first, reply.Length - first);
         }
 
         void Reply(byte[] frame, int len)
@@ -189,7 +200,8 @@ namespace StandIns
                 Program.Key(Slice(seed, 0), '0').CopyTo(keys, 0);
                 Program.Key(Slice(seed, 4), '1').CopyTo(keys, 4);
                 Console.WriteLine("recovered activation code: " + ConstHelper.HexToString(Program.Des(Xor(data, keys), true)));
-                Send(ok, step, new byte[0]);
+                if (answerWrite)
+                    Send(ok, step, new byte[0]);
             }
             else
                 Send(0x7f, step, new byte[0]);

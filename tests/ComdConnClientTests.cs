@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using CommUtility;
 using SerialPortConnDll;
 using Xunit;
@@ -6,10 +8,12 @@ namespace Tests
 {
     public class ComdConnClientTests
     {
-        [Fact]
-        public void JobsRunInOrderAgainstTheStandIns()
+        [Theory]
+        [InlineData("", 1)]
+        [InlineData("--answer-write no", -1)]
+        public void JobsRunInOrderAgainstTheStandIns(string options, int written)
         {
-            using (DeviceStandIn device = new DeviceStandIn())
+            using (DeviceStandIn device = new DeviceStandIn(options))
             {
                 ComdConnClient client = new ComdConnClient(device.Port, ConstParams.DEVICE_DEFAULT_RATE);
                 Assert.True(client.OpenCOMPort());
@@ -27,11 +31,42 @@ namespace Tests
                 Assert.Equal(RequestCodeType.MACHIFOURHEASER, codeType);
 
                 byte[] activeCode = { 0x11, 0x22, 0x33, 0x44, 0x55, 0x66, 0x77, 0x88 };
-                Assert.Equal(1, client.WriteActiveCode(activeCode, seedKey));
+                Assert.Equal(written, client.WriteActiveCode(activeCode, seedKey));
                 Assert.Contains("recovered activation code: 1122334455667788", device.Output);
 
                 client.CloseCommunication();
                 Assert.True(client.CloseCOMPort());
+            }
+        }
+
+        [Theory]
+        [InlineData("--split 2025", 1)]
+        [InlineData("--split 5000", -1)]
+        public void StarCommunicationJoinsAReplyInTwoPartsOrFails(string options, int expected)
+        {
+            using (DeviceStandIn device = new DeviceStandIn(options))
+            {
+                ComdConnClient client = new ComdConnClient(device.Port, ConstParams.DEVICE_DEFAULT_RATE);
+                Assert.True(client.OpenCOMPort());
+                byte[] machineCode = new byte[8];
+                Assert.Equal(expected, client.StarCommunication(ref machineCode));
+                client.CloseCOMPort();
+            }
+        }
+
+        [Fact]
+        public void LoginServerEndsBeforeLoginTool()
+        {
+            using (DeviceStandIn device = new DeviceStandIn())
+            {
+                ComdConnClient client = new ComdConnClient(device.Port, ConstParams.DEVICE_DEFAULT_RATE);
+                Assert.True(client.OpenCOMPort());
+                byte[] machineCode = new byte[8];
+                Assert.Equal(1, client.StarCommunication(ref machineCode));
+                Task<int> login = Task.Run(() => client.LoginServer());
+                Assert.True(login.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Equal(1, login.Result);
+                client.CloseCOMPort();
             }
         }
 

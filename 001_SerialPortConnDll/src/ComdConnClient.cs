@@ -176,18 +176,20 @@ namespace SerialPortConnDll
                 byte readed1;
 
                 System.Threading.Thread.Sleep(50);
-                byte[] ret = com_.Read(20);
+                byte[] ret = com_.Read(20 - readed);
+                if (ret == null)
+                    return -1;
                 int i;
                 for (i = 0; i < ret.Length; i++)
                 {
-                    ptr[i] = ret[i];
+                    ptr[readed + i] = ret[i];
                 }
-                for (; i < 20; i++)
+                for (i = readed + ret.Length; i < 20; i++)
                 {
                     ptr[i] = 0;
                 }
                 readed1 = (byte)ret.Length;
-                if (readed1 != 0)
+                if (readed1 == 0)
                     return -1;
 
                 readed += readed1;
@@ -413,7 +415,7 @@ namespace SerialPortConnDll
                     SeedBufA[i + 4] = ranB[i];
                 }
             }
-            while (CheckSeed(SeedBufA) == 0);
+            while (CheckSeed(ranB) == 0);
 
             SentBuffA[0] = 0x86;
             SentBuffA[1] = 0x4d;
@@ -630,7 +632,8 @@ namespace SerialPortConnDll
             SentCMD(ref SentBuffA);
             Thread.Sleep(3000);
 
-            ReadCMD(ref ReadBuffA);
+            if (-1 == ReadCMD(ref ReadBuffA))
+                return -1;
             if (ReadBuffA[3] != 0x73 || ReadBuffA[3] == 0x7f)
                 return -1;
             return 1;
