@@ -69,7 +69,7 @@ namespace CommUtility
             {
                 lock (comReadWriteLock)
                 {
-                    int readLength = this.serialPort.BytesToRead;
+                    int readLength = Math.Min(this.serialPort.BytesToRead, numBytes);
                     if (readLength < 1)
                     {
                         return null;
@@ -83,6 +83,7 @@ namespace CommUtility
             catch (Exception exc)
             {
                 Logger.WriteLogStr(string.Format("读取COM字节时发生异常,异常信息:{0},堆栈信息:{1}", exc.Message, exc.StackTrace));
+                return null;
             }
 
             byte[] tempArry = new byte[tempBytesList.Count];
