@@ -25,6 +25,7 @@ namespace CommUtility
             catch (Exception exc)
             {
                 Logger.WriteLogStr(string.Format("进行服务器HTTP通信时发生异常,异常信息:{0},堆栈信息:{1}",exc.Message,exc.StackTrace));
+                (exc as WebException)?.Response?.Close();
                 lostConnect = true;
             }
             resultStr = resultStr.Trim();
@@ -56,6 +57,7 @@ namespace CommUtility
                 catch (Exception exc)
                 {
                     Logger.WriteLogStr(string.Format("进行服务器HTTP通信时发生异常,异常信息:{0},堆栈信息:{1}", exc.Message, exc.StackTrace));
+                    (exc as WebException)?.Response?.Close();
                     lostConnect = true;
                 }
                 resultStr = resultStr.Trim();
@@ -98,6 +100,7 @@ namespace CommUtility
             catch (Exception exc)
             {
                 Logger.WriteLogStr(string.Format("进行服务器HTTP通信时发生异常,异常信息:{0},堆栈信息:{1}",exc.Message,exc.StackTrace));
+                (exc as WebException)?.Response?.Close();
                 lostConnect = true;
             }
             resultStr = resultStr.Trim();
@@ -139,6 +142,7 @@ namespace CommUtility
             catch (Exception exc)
             {
                 Logger.WriteLogStr(string.Format("进行服务器HTTP通信时发生异常,异常信息:{0},堆栈信息:{1}",exc.Message,exc.StackTrace));
+                (exc as WebException)?.Response?.Close();
                 lostConnect = true;
             }
             resultStr = resultStr.Trim();
