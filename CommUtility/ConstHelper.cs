@@ -37,7 +37,7 @@ namespace CommUtility
                 for (int index = 0; index < 4; index++)
                 {
                     /// 追加一个十六进制字符
-                    strRdomValue = strRdomValue + "0123456789abcdef"[rdomBytes[index] & 0x0F];
+                    strRdomValue = strRdomValue + ConstParams.RANDOM_CHARGER_ARRY[rdomBytes[index] & 0x0F];
                 }
 
                 /// 防止长度不足
