@@ -327,17 +327,17 @@ namespace SerialPortConnDll
 
             if (CheckSeed(SeedBufA) != 0)
             {
-                byte[] machineCode = new byte[4];
+                byte[] requestBytes = new byte[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    machineCode[i] = SeedBufA[i];
+                    requestBytes[i] = SeedBufA[i];
                 }
 
                 string cookie_ = string.Empty;
                 bool IsError = false;
 
                 string requestMsg = ConstHelper.GeneralHttpRequestHeader(ref cookie_) +
-                                    ConstHelper.HexToString(machineCode) + Convert.ToChar(0x30);
+                                    ConstHelper.HexToString(requestBytes) + Convert.ToChar(0x30);
 
                 string responseMsg = HttpRequestHelper.HttpRemoteRequest("http://auth-server.example:10000/skp900/AlgorithHelper.aspx", ConstParams.AUTHORM_SERIVCE_PARAMS, new string[]
                 {
@@ -435,11 +435,11 @@ namespace SerialPortConnDll
             if (ReadBuffA[3] != 0x27)
                 return -1;
 
-            byte[] requestBuyte = new byte[4];
+            byte[] requestBytes = new byte[4];
 
             for (i = 0; i < 4; i++)
             {
-                requestBuyte[i] = SeedBufA[4 + i];
+                requestBytes[i] = SeedBufA[4 + i];
             }
 
             /// 构造Http通信头
@@ -447,7 +447,7 @@ namespace SerialPortConnDll
             bool IsError = false;
 
             string requestMsg = ConstHelper.GeneralHttpRequestHeader(ref cookie) +
-                                ConstHelper.HexToString(requestBuyte) + Convert.ToChar(0x31);
+                                ConstHelper.HexToString(requestBytes) + Convert.ToChar(0x31);
 
             string responseMsg = HttpRequestHelper.HttpRemoteRequest("http://auth-server.example:10000/skp900/AlgorithHelper.aspx", ConstParams.AUTHORM_SERIVCE_PARAMS, new string[]
             {
@@ -676,8 +676,8 @@ namespace SerialPortConnDll
             if (responseMsg[0] != resMode + 0x30)
                 return false;
 
-            string TotalSBoXHashCode = responseMsg.Substring(9, 32);
-            if (!ConstHelper.CheckRequestString(TotalSBoXHashCode))
+            string responseHeader = responseMsg.Substring(9, 32);
+            if (!ConstHelper.CheckRequestString(responseHeader))
                 return false;
 
 
